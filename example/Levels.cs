@@ -77,7 +77,7 @@ public static class Levels {
 		root.AddComponent<PathControl>();
 		for (int i = 1; i < track.Length; i++)
 			Shown("point" + i, track[i] - track[0], root.transform);
-		Box(Make("ground", new Vector3(20, -0.5f, 2), null), 8, new Vector3(0, 0, 0), new Vector3(60, 1, 20), false);
+		Box(Make("ground", new Vector3(20, -0.5f, 2), null), 0, new Vector3(0, 0, 0), new Vector3(60, 1, 20), false);
 		Box(Make("wall", At(7, 0), null), 8, new Vector3(0, 0.5f, 0), new Vector3(0.4f, 1, 6), false);
 		Box(Make("ceiling", At(20, 3.3f), null), 0, new Vector3(0, 0, 0), new Vector3(4, 1, 6), false);
 

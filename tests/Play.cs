@@ -59,7 +59,17 @@ static class Play {
 		return Engine.sounds.Count(s => s == name);
 	}
 
-	public static object Field(object script, string name) {
-		return script.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script);
+	const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	public static object Get(object script, string field) {
+		return script.GetType().GetField(field, Private).GetValue(script);
+	}
+
+	public static void Set(object script, string field, object value) {
+		script.GetType().GetField(field, Private).SetValue(script, value);
+	}
+
+	public static void Call(object script, string method, params object[] args) {
+		script.GetType().GetMethod(method, Private).Invoke(script, args);
 	}
 }
