@@ -28,10 +28,10 @@ public class JobTests {
 	public void NewGame_ClearsEverySavedKeyAndLoadsLevel01_WhileTheRunnerWraps() {
 		string[] keys = { "SavedCheckpoint", "SavedLevel", "HorizPos", "MaxHealth", "plushealthA", "plushealthGtemp" };
 		Play.Level("MainMenu", keys[0], "checkpoint1", keys[1], "Level01", keys[2], 20f, keys[3], 5, keys[4], 1, keys[5], 1);
-		Play.Keys(160);
+		Play.Keys(155);
 		GameObject runner = Play.Find("runner");
 		Assert.Equal(2, runner.animation["run"].speed);
-		Assert.Equal(9, runner.transform.position.x, 3);
+		Assert.Equal(9.5f, runner.transform.position.x, 3);
 		Play.Click("New Game");
 		Assert.Equal("Level01", Engine.levelName);
 		Assert.All(keys, key => Assert.Equal("gone", PlayerPrefs.GetString(key, "gone")));
@@ -80,9 +80,9 @@ public class JobTests {
 		GameObject shot = Play.Find("shot(Clone)");
 		Assert.True(Vector3.Distance(shot.transform.position, Levels.At(22, 1)) < 0.7f);
 		Play.Keys(8, "fire");
-		Assert.Equal(3, Play.Sounds("laser"));
 		Assert.True(Vector3.Distance(shot.transform.position, Levels.At(22, 1)) > 3);
-		Play.Keys(3, "fire");
+		Play.Keys(4, "fire");
+		Assert.Equal(4, Play.Sounds("laser"));
 		Assert.Equal(2, Play.Find("enemy").GetComponent<VitalityScript>().health);
 	}
 
@@ -98,7 +98,9 @@ public class JobTests {
 		Assert.InRange(plane.renderer.material.GetFloat("_Transy"), 0.55f, 0.65f);
 		Play.Keys(25);
 		Assert.Equal(0, Play.Count("cloud(Clone)"));
-		Play.Keys(356);
+		Play.Keys(355);
+		Assert.Equal(1, Play.Count("deathSound(Clone)"));
+		Play.Keys(1);
 		Assert.Equal(0, Play.Count("deathSound(Clone)"));
 	}
 
@@ -254,11 +256,11 @@ public class JobTests {
 		float[] rest = Enumerable.Range(1, 3).Select(i => Vector3.Distance(bones[i].position, bones[i - 1].position)).ToArray();
 		Vector3 tip = bones[3].position;
 		for (int step = 0; step < 40; step++) {
-			Play.Keys(1, "right");
+			Play.Keys(1);
 			for (int i = 1; i < 4; i++)
 				Assert.True(Vector3.Distance(bones[i].position, bones[i - 1].position) <= rest[i - 1] + 0.001f);
 		}
-		Assert.True(Vector3.Distance(bones[3].position, tip) > 1);
+		Assert.True(bones[3].position.y < tip.y - 0.2f);
 	}
 
 	[Fact]

@@ -131,6 +131,7 @@ public class RuleTests {
 		Play.Keys(52);
 		Assert.NotNull(Play.Find("plushealthA"));
 		Assert.Equal(3, Play.Player.maxhealth);
+		Assert.Equal(0, PlayerPrefs.GetInt("plushealthAtemp"));
 		Play.Level("Level01", "HorizPos", 11f);
 		Play.Keys(30, "right");
 		Play.Player.TakeDamage("spikes", 1000);
