@@ -96,15 +96,15 @@ namespace UnityEngine {
 
 		// Starts the scripts that have not started yet, then calls the method on every started one.
 		static void Each(string method) {
-			foreach (MonoBehaviour script in Scripts()) {
+			List<MonoBehaviour> scripts = Scripts();
+			foreach (MonoBehaviour script in scripts) {
 				if (!script.started) {
 					script.started = true;
 					Invoke(script, "Start");
 				}
 			}
-			foreach (MonoBehaviour script in Scripts())
-				if (script.started)
-					Invoke(script, method);
+			foreach (MonoBehaviour script in scripts)
+				Invoke(script, method);
 		}
 
 		static void Call(GameObject go, string method, params object[] args) {
