@@ -196,7 +196,7 @@ namespace UnityEngine {
 
 	// Saved keys, kept in a file so that they outlive the run.
 	public static class PlayerPrefs {
-		static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-stand-in", "playerprefs.txt");
+		static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity-stand-in", "playerprefs.txt");
 		static Dictionary<string, string> values;
 
 		public static string file {
