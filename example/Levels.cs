@@ -91,7 +91,6 @@ public static class Levels {
 		shot.AddComponent<BulletScript>();
 
 		GameObject player = Make("Player", At(0.5f, 0), null);
-		player.transform.LookAt(At(2, 0));
 		Box(player, 12, new Vector3(0, 1, 0), new Vector3(0.6f, 2, 0.6f), true);
 		player.AddComponent<AudioSource>();
 		GameObject model = Make("skip07", new Vector3(), player.transform);
@@ -104,6 +103,7 @@ public static class Levels {
 		Transform bone = hair.transform;
 		for (int i = 1; i <= 3; i++)
 			bone = Make("hair" + i, new Vector3(0, -0.15f, -0.2f), bone).transform;
+		player.transform.LookAt(At(2, 0));
 
 		PlayerControl control = player.AddComponent<PlayerControl>();
 		control.laserSound = Clip("laser");

@@ -161,7 +161,7 @@ public class PathControl : MonoBehaviour {
 		Vector3 cross = Vector3.Cross(thePath[foundBound].direction, Vector3.up);
 		// Moves the point sideways onto the segment's plane; the flattened distance from the
 		// segment start then gives the position along it.
-		Vector3 otherPoint = (worldPosIn + cross*foundDist);
+		Vector3 otherPoint = (worldPosIn - cross*foundDist);
 
 		float distThing = Vector3.Distance(thePath[foundBound].position, new Vector3(otherPoint.x, 0, otherPoint.z));
 
@@ -200,7 +200,7 @@ public class PathControl : MonoBehaviour {
 
 		
 		Vector3 cross = Vector3.Cross(thePath[foundBound].direction, Vector3.up);
-		Vector3 otherPoint = (worldPosIn + cross*foundDist);
+		Vector3 otherPoint = (worldPosIn - cross*foundDist);
 
 		float distThing = Vector3.Distance(thePath[foundBound].position, new Vector3(otherPoint.x, 0, otherPoint.z));
 

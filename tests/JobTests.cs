@@ -317,9 +317,9 @@ public class JobTests {
 		PathControl path = Play.Find("PathRoot").GetComponent<PathControl>();
 		Assert.Equal(46.884f, path.totalLength, 2);
 		Assert.True(Vector3.Distance(path.GetPointFromHoriz(20), Levels.At(20, 0)) < 0.001f);
-		Vector3 point = Levels.At(20, 1.5f) + new Vector3(0.03f, 0, 0.05f);
+		Vector3 point = Levels.At(20, 1.5f) + new Vector3(0.21f, 0, 0.98f);
 		foreach (Vector3 found in new[] { path.GetHorizFromPoint(point), path.OldGetHorizFromPoint(point) }) {
-			Assert.Equal(20, found.x, 1);
+			Assert.Equal(20, found.x, 2);
 			Assert.Equal(1.5f, found.y, 3);
 			Assert.Equal(1, found.z);
 		}
@@ -333,9 +333,9 @@ public class JobTests {
 		player.setPos(new Vector3(10, 2, 0));
 		Assert.Equal(10, player.horizPos);
 		Assert.True(Vector3.Distance(player.transform.position, Levels.At(10, 2)) < 0.001f);
-		player.transform.position = Levels.At(12, 0.5f) + new Vector3(0.03f, 0, 0.05f);
+		player.transform.position = Levels.At(12, 0.5f) + new Vector3(-0.21f, 0, 0.98f);
 		player.realSetPos(Vector3.up);
-		Assert.Equal(12, player.horizPos, 1);
+		Assert.Equal(12, player.horizPos, 2);
 		Assert.Equal(0.5f, player.vertPos, 3);
 		Assert.True(Vector3.Distance(player.transform.position, Levels.At(player.horizPos, 0.5f)) < 0.001f);
 	}
