@@ -72,19 +72,32 @@ public static class Levels {
 		return go;
 	}
 
+	static void Viewpoint(string name, float at, Vector3 camera) {
+		GameObject viewpoint = Make(name, At(at, 1), null);
+		viewpoint.AddComponent<CamTargetScript>();
+		GameObject viewCamera = Make("Camera", camera, viewpoint.transform);
+		viewCamera.AddComponent<Camera>();
+		viewCamera.transform.LookAt(At(at, 1));
+		Make("DummyChara", new Vector3(), viewpoint.transform);
+	}
+
 	static void BuildLevel01() {
 		GameObject root = Make("PathRoot", track[0], null);
 		root.AddComponent<PathControl>();
 		for (int i = 1; i < track.Length; i++)
 			Shown("point" + i, track[i] - track[0], root.transform);
 		Box(Make("ground", new Vector3(20, -0.5f, 2), null), 0, new Vector3(0, 0, 0), new Vector3(60, 1, 20), false);
-		Box(Make("wall", At(7, 0), null), 8, new Vector3(0, 0.5f, 0), new Vector3(0.4f, 1, 6), false);
+		GameObject wall = Make("wall", At(7, 0), null);
+		Box(wall, 8, new Vector3(0, 0.75f, 0), new Vector3(0.4f, 1.5f, 6), false);
 		Box(Make("ceiling", At(20, 3.3f), null), 0, new Vector3(0, 0, 0), new Vector3(4, 1, 6), false);
 
 		GameObject cloud = Make("cloud", Vector3.up, null);
 		cloud.AddComponent<CloudScript>();
 		Shown("CloudPlane", Vector3.up, cloud.transform);
 		Prefab(cloud);
+		VitalityScript wallHealth = wall.AddComponent<VitalityScript>();
+		wallHealth.health = 10;
+		wallHealth.cloudPrefab = cloud;
 		GameObject deathSound = Prefab(Make("deathSound", Vector3.up, null));
 		deathSound.AddComponent<PigDeathSoundScript>();
 		GameObject shot = Prefab(Shown("shot", Vector3.up, null));
@@ -103,7 +116,7 @@ public static class Levels {
 		Transform bone = hair.transform;
 		for (int i = 1; i <= 3; i++)
 			bone = Make("hair" + i, new Vector3(0, -0.15f, -0.2f), bone).transform;
-		player.transform.LookAt(At(2, 0));
+		player.transform.LookAt(At(0.5f, 0) + Vector3.right);
 
 		PlayerControl control = player.AddComponent<PlayerControl>();
 		control.laserSound = Clip("laser");
@@ -120,12 +133,8 @@ public static class Levels {
 		GameObject cam = Make("Main Camera", At(0.5f, 2) + new Vector3(0, 0, -7), null);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<CamScript>().playerObject = player;
-		GameObject viewpoint = Make("viewpoint", At(8, 1), null);
-		viewpoint.AddComponent<CamTargetScript>();
-		GameObject viewCamera = Make("Camera", new Vector3(0, 2, -7), viewpoint.transform);
-		viewCamera.AddComponent<Camera>();
-		viewCamera.transform.LookAt(At(8, 1));
-		Make("DummyChara", new Vector3(), viewpoint.transform);
+		Viewpoint("viewpoint", 8, new Vector3(0, 2, -7));
+		Viewpoint("viewpoint2", 22, new Vector3(0, 4, -10));
 
 		SignScript sign = Make("sign", At(4, 0), null).AddComponent<SignScript>();
 		sign.instruction = Shown("signPrompt", Vector3.up * 2, sign.transform);

@@ -160,26 +160,23 @@ public class JobTests {
 
 	[Fact]
 	public void Camera_TakesTheViewpointsAndBlendsTowardTheNearest() {
-		Play.Level("Level01");
-		GameObject extra = new GameObject("viewpoint2");
-		extra.transform.position = Levels.At(4, 1);
-		extra.AddComponent<CamTargetScript>();
-		GameObject lens = new GameObject("Camera");
-		lens.AddComponent<Camera>();
-		lens.transform.parent = extra.transform;
-		lens.transform.localPosition = new Vector3(0, 5, -5);
-		new GameObject("DummyChara").transform.parent = extra.transform;
-		Play.Keys(1);
+		Play.Level("Level01", "HorizPos", 13f);
+		Play.Keys(5);
 		CamScript cam = Play.Find("Main Camera").GetComponent<CamScript>();
 		Assert.Equal(2, cam.camTargets.Count);
 		Assert.Empty(Play.Find("viewpoint").transform);
+		Assert.Empty(Play.Find("viewpoint2").transform);
 		Vector3 player = Play.Find("Player").transform.position;
-		float near = Vector3.Distance(player, extra.transform.position) - 10, far = Vector3.Distance(player, Levels.At(8, 1)) - 10;
-		Vector3 offset = (new Vector3(0, -5, 5) * near + new Vector3(0, -2, 7) * far) / (near + far);
+		float near = Vector3.Distance(player, Levels.At(8, 1)) - 10, far = Vector3.Distance(player, Levels.At(22, 1)) - 10;
+		Vector3 offset = (new Vector3(0, -2, 7) * near + new Vector3(0, -4, 10) * far) / (near + far);
 		Vector3 before = cam.transform.position;
 		Play.Keys(1);
 		Vector3 expected = Vector3.Lerp(before, player - offset, 0.1f);
 		Assert.True(Vector3.Distance(expected, cam.transform.position) < 0.001f);
+		Play.Level("Level01", "HorizPos", 30f);
+		Play.Keys(200);
+		cam = Play.Find("Main Camera").GetComponent<CamScript>();
+		Assert.True(Vector3.Distance(Play.Find("Player").transform.position + new Vector3(0, 4, -10), cam.transform.position) < 0.001f);
 	}
 
 	[Fact]

@@ -66,6 +66,25 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void TheWallOnLayer8IsGroundThatStompsAndShotsWearDown() {
+		Play.Level("Level01", "HorizPos", 7f, "VertPos", 2.5f);
+		Play.Keys(30);
+		Assert.Equal(1.5f, Play.Player.vertPos, 3);
+		Play.Keys(2, "jump");
+		Play.Keys(1);
+		Play.Keys(40, "jump");
+		VitalityScript wall = Play.Find("wall").GetComponent<VitalityScript>();
+		Assert.Equal(1, Play.Sounds("pogo"));
+		Assert.Equal(5, wall.health);
+		Play.Level("Level01", "HorizPos", 4f);
+		Play.Keys(20, "fire");
+		Play.Keys(10);
+		wall = Play.Find("wall").GetComponent<VitalityScript>();
+		Assert.Equal(5, Play.Sounds("laser"));
+		Assert.Equal(5, wall.health);
+	}
+
+	[Fact]
 	public void APogoFallOntoAnEnemyIsAStompWhileARisingOneHurts() {
 		Play.Level("Level01", "HorizPos", 26.2f, "VertPos", 3f);
 		Play.Keys(1);
