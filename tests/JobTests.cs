@@ -59,12 +59,7 @@ public class JobTests {
 		GameObject model = Play.Find("skip07");
 		Assert.True(Vector3.Dot(model.transform.forward, TrackDirection(2.6f)) > 0.99f);
 		Assert.True(model.animation.IsPlaying("runH"));
-		float top = 0;
-		for (int i = 0; i < 20; i++) {
-			Play.Keys(1, "jump");
-			top = System.Math.Max(top, player.vertPos);
-		}
-		Assert.InRange(top, 2, 2.2f);
+		Assert.InRange(Play.Top(20), 2, 2.2f);
 		Play.Keys(1);
 		Assert.True(model.animation.IsPlaying("fallH"));
 		Play.Keys(30);

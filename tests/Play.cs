@@ -39,6 +39,18 @@ static class Play {
 		Assert.True(Program.Play(new[] { steps.ToString() }.Concat(keys).ToArray()));
 	}
 
+	/// <summary>
+	/// Holds jump for the steps and gives the highest the player got.
+	/// </summary>
+	public static float Top(int steps) {
+		float top = 0;
+		for (int i = 0; i < steps; i++) {
+			Keys(1, "jump");
+			top = System.Math.Max(top, Player.vertPos);
+		}
+		return top;
+	}
+
 	public static void Click(string text) {
 		Assert.True(Program.Play(("click " + text).Split(' ')));
 	}

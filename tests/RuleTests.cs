@@ -7,15 +7,6 @@ using Xunit;
 /// </summary>
 public class RuleTests {
 
-	static float Top(int steps) {
-		float top = 0;
-		for (int i = 0; i < steps; i++) {
-			Play.Keys(1, "jump");
-			top = Math.Max(top, Play.Player.vertPos);
-		}
-		return top;
-	}
-
 	[Fact]
 	public void TheTrackStartAWallAndACeilingStopThePlayer() {
 		Play.Level("Level01");
@@ -25,7 +16,7 @@ public class RuleTests {
 		Assert.InRange(Play.Player.horizPos, 6, 6.8f);
 		Play.Level("Level01", "HorizPos", 20f);
 		Play.Keys(1);
-		Assert.InRange(Top(20), 1, 1.3f);
+		Assert.InRange(Play.Top(20), 1, 1.3f);
 	}
 
 	[Fact]
