@@ -77,12 +77,16 @@ public static class Program {
 		if (GUI.drawn.Count > 0)
 			lines.Add("gui: " + string.Join(" | ", GUI.drawn));
 		IEnumerable<string> shown = Engine.objects.Where(go => go.renderer != null && go.renderer.enabled)
-			.GroupBy(go => go.name.Replace("(Clone)", ""))
-			.Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
-		lines.Add("shown: " + string.Join(", ", shown));
+			.Select(go => go.name.Replace("(Clone)", ""));
+		lines.Add("shown: " + Counted(shown));
 		if (Engine.sounds.Count > 0)
-			lines.Add("sounds: " + string.Join(", ", Engine.sounds.GroupBy(s => s).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
+			lines.Add("sounds: " + Counted(Engine.sounds));
 		Engine.sounds.Clear();
 		return string.Join("\n", lines);
+	}
+
+	// Each name once, in first-seen order, with "xN" where it comes N times.
+	static string Counted(IEnumerable<string> names) {
+		return string.Join(", ", names.GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key));
 	}
 }
