@@ -150,6 +150,7 @@ public static class Levels {
 		ai.chargePlayer = true;
 		ai.leftDistance = 2;
 		ai.rightDistance = 2;
+		ai.startDelay = 20;
 		VitalityScript pig = enemy.AddComponent<VitalityScript>();
 		pig.health = 3;
 		pig.cloudPrefab = cloud;

@@ -67,6 +67,7 @@ public class BoltScript : MonoBehaviour {
 					m_RaycastHit.collider.gameObject.GetComponent<PlayerControl>().TakeDamage("bolt", 1);				
 				}
 				Destroy(gameObject);
+				return;
 			}
 
 			if(playerScript != null){

@@ -49,13 +49,13 @@ public class BulletScript : MonoBehaviour {
 		Ray m2=new Ray(GameObject.Find ("Player").transform.position + Vector3.up, transform.position - (GameObject.Find ("Player").transform.position + Vector3.up));
 		RaycastHit m3;
 		m3=new RaycastHit();
-		// Layers 8, 9 and 0 stop the shot; layer 0 hits deal no damage, and any other hit layer is
-		// expected to carry a VitalityScript.
+		// Layers 8, 9 and 0 stop the shot; a hit deals damage only to a VitalityScript on a non-zero
+		// layer.
 		int layeyCheck = (1 << 8) | (1 << 9) | (1 << 0);
 		float dist = Vector3.Distance(GameObject.Find ("Player").transform.position + Vector3.up, transform.position);
 
 		if(Physics.Raycast(m2,out m3,dist,layeyCheck)){
-			if(m3.collider.gameObject.layer != 0){
+			if(m3.collider.gameObject.layer != 0 && m3.collider.gameObject.GetComponent<VitalityScript>() != null){
 				m3.collider.gameObject.GetComponent<VitalityScript>().TakeHit(1);
 			}
 			Destroy(gameObject);
@@ -87,7 +87,7 @@ public class BulletScript : MonoBehaviour {
 		float dist = Vector3.Distance(lastPos, transform.position);
 		
 		if(Physics.Raycast(m2,out m3,dist,layeyCheck)){
-			if(m3.collider.gameObject.layer != 0){
+			if(m3.collider.gameObject.layer != 0 && m3.collider.gameObject.GetComponent<VitalityScript>() != null){
 				m3.collider.gameObject.GetComponent<VitalityScript>().TakeHit(1);
 			}
 			Destroy(gameObject);

@@ -34,6 +34,7 @@ public class EnemyAIBasicRun : MonoBehaviour {
 		Vector3 p = pathScript.GetHorizFromPoint (transform.position);
 		startPos = p.x;
 		horizPos = startPos;
+		waiting = startDelay > 0;
 		vertPos = transform.position.y;
 		
 		transform.position = pathScript.GetPointFromHoriz (horizPos);

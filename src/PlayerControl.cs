@@ -291,9 +291,9 @@ public class PlayerControl : MonoBehaviour {
 						if(yMove < 0.09f){
 							yMove = 0.09f;
 						}
-						// Any non-zero layer in this mask is expected to have a VitalityScript;
-						// its rebound replaces the bounce speed.
-						if(feetInfo.collider.gameObject.layer != 0){
+						// On a non-zero layer, a VitalityScript's rebound replaces the bounce speed;
+						// ground without one keeps the bounce.
+						if(feetInfo.collider.gameObject.layer != 0 && feetInfo.collider.gameObject.GetComponent<VitalityScript>() != null){
 							yMove = feetInfo.collider.gameObject.GetComponent<VitalityScript>().reboundStrength;
 							feetInfo.collider.gameObject.GetComponent<VitalityScript>().TakeHit(5);
 						}
@@ -342,7 +342,7 @@ public class PlayerControl : MonoBehaviour {
 								yMove = 0.09f;
 							}
 							
-							if(feetInfoF.collider.gameObject.layer != 0){
+							if(feetInfoF.collider.gameObject.layer != 0 && feetInfoF.collider.gameObject.GetComponent<VitalityScript>() != null){
 								yMove = feetInfoF.collider.gameObject.GetComponent<VitalityScript>().reboundStrength;
 								feetInfoF.collider.gameObject.GetComponent<VitalityScript>().TakeHit(5);
 							}
@@ -380,7 +380,7 @@ public class PlayerControl : MonoBehaviour {
 								yMove = 0.09f;
 							}
 							
-							if(feetInfoBack.collider.gameObject.layer != 0){
+							if(feetInfoBack.collider.gameObject.layer != 0 && feetInfoBack.collider.gameObject.GetComponent<VitalityScript>() != null){
 								yMove = feetInfoBack.collider.gameObject.GetComponent<VitalityScript>().reboundStrength;
 								feetInfoBack.collider.gameObject.GetComponent<VitalityScript>().TakeHit(5);
 							}

@@ -78,7 +78,7 @@ public class JobTests {
 		Assert.True(Vector3.Distance(shot.transform.position, Levels.At(22, 1)) > 3);
 		Play.Keys(4, "fire");
 		Assert.Equal(4, Play.Sounds("laser"));
-		Assert.Equal(2, Play.Find("enemy").GetComponent<VitalityScript>().health);
+		Assert.Equal(1, Play.Find("enemy").GetComponent<VitalityScript>().health);
 	}
 
 	[Fact]

@@ -41,6 +41,8 @@ public class RuleTests {
 		Play.Level("Level01");
 		Vector3 start = Levels.At(26, 0), way = Vector3.Normalize(Levels.At(27, 0) - start);
 		Func<float> along = () => Vector3.Dot(Play.Find("enemy").transform.position - start, way);
+		Play.Keys(20);
+		Assert.Equal(0, along(), 4);
 		Play.Keys(50);
 		Assert.Equal(1, along(), 2);
 		Play.Keys(60);
@@ -51,13 +53,35 @@ public class RuleTests {
 		Play.Keys(40);
 		Assert.True(along() < limit - 0.2f);
 		Play.Level("Level01", "HorizPos", 27.5f);
-		Play.Keys(10);
+		Play.Keys(30);
 		Assert.Equal(0.4f, along(), 2);
 		Assert.Equal(2, Play.Find("pigA").animation["run"].speed);
 	}
 
+	static void Block(float at) {
+		GameObject block = new GameObject("block");
+		block.layer = 8;
+		block.transform.position = Levels.At(at, 0);
+		BoxCollider box = block.AddComponent<BoxCollider>();
+		box.center = new Vector3(0, 0.75f, 0);
+		box.size = new Vector3(0.4f, 1.5f, 6);
+	}
+
 	[Fact]
-	public void TheWallOnLayer8IsGroundThatStompsAndShotsWearDown() {
+	public void Layer8GroundWithoutHealthBouncesAPogoAndStopsShots_TheWallWearsDown() {
+		Play.Level("Level01", "HorizPos", 3f, "VertPos", 2.5f);
+		Block(3);
+		Play.Keys(30);
+		Play.Keys(2, "jump");
+		Play.Keys(1);
+		Play.Keys(40, "jump");
+		Assert.Equal(1, Play.Sounds("pogo"));
+		Play.Level("Level01", "HorizPos", 1f);
+		Block(3);
+		Play.Keys(20, "fire");
+		Play.Keys(10);
+		Assert.Equal(0, Play.Count("shot(Clone)"));
+
 		Play.Level("Level01", "HorizPos", 7f, "VertPos", 2.5f);
 		Play.Keys(30);
 		Assert.Equal(1.5f, Play.Player.vertPos, 3);
