@@ -42,7 +42,7 @@ public static class Levels {
 		return track[0];
 	}
 
-	static GameObject Make(string name, Vector3 position, Transform parent) {
+	public static GameObject Make(string name, Vector3 position, Transform parent) {
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.localPosition = position;
@@ -55,7 +55,7 @@ public static class Levels {
 		return go;
 	}
 
-	static void Box(GameObject go, int layer, Vector3 center, Vector3 size, bool trigger) {
+	public static void Box(GameObject go, int layer, Vector3 center, Vector3 size, bool trigger) {
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		go.layer = layer;
 		box.center = center;

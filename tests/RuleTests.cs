@@ -59,12 +59,7 @@ public class RuleTests {
 	}
 
 	static void Block(float at) {
-		GameObject block = new GameObject("block");
-		block.layer = 8;
-		block.transform.position = Levels.At(at, 0);
-		BoxCollider box = block.AddComponent<BoxCollider>();
-		box.center = new Vector3(0, 0.75f, 0);
-		box.size = new Vector3(0.4f, 1.5f, 6);
+		Levels.Box(Levels.Make("block", Levels.At(at, 0), null), 8, new Vector3(0, 0.75f, 0), new Vector3(0.4f, 1.5f, 6), false);
 	}
 
 	[Fact]
