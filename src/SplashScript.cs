@@ -2,14 +2,9 @@ using UnityEngine;
 
 public class SplashScript : MonoBehaviour
 {
-    public SplashScript()
-    {
-    }
-
     private void Start()
     {
         this.splashTex = this.frame1;
-        // The length must stay 26, matching the modulus used in Update.
         this.texArray = new Texture2D[26];
         this.texArray[0] = this.frame1;
         this.texArray[1] = this.frame2;
@@ -44,7 +39,7 @@ public class SplashScript : MonoBehaviour
         // Plays 25 frames per second and loops every 26 frames. For example, at Time.time 1.2 the
         // value is 30, which wraps to 4.
         this.currentFrame = Time.time * 25f;
-        this.currentFrame %= 26f;
+        this.currentFrame %= this.texArray.Length;
         this.splashTex = this.texArray[(int)this.currentFrame];
     }
 
@@ -90,17 +85,17 @@ public class SplashScript : MonoBehaviour
 
     private void OnGUI()
     {
-        GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 - 250), 200f, 500f), this.splashTex);
-        GUI.Label(new Rect((float)(Screen.width / 2 - 63), (float)(Screen.height / 2 + 240), 200f, 50f), "A Robin Vale Game");
-        Color color = GUI.color;
-        Color color2 = color;
-        color2.a = this.fadeAlpha;
-        GUI.color = color2;
+        GUI.DrawTexture(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 250, 200f, 500f), this.splashTex);
+        GUI.Label(new Rect(Screen.width / 2 - 63, Screen.height / 2 + 240, 200f, 50f), "A Robin Vale Game");
+        Color oldColor = GUI.color;
+        Color fadeColor = oldColor;
+        fadeColor.a = this.fadeAlpha;
+        GUI.color = fadeColor;
         // The overlay is drawn last so it covers the splash and label. It extends 10 pixels past
         // each screen edge so no border shows.
-        GUI.DrawTexture(new Rect(-10f, -10f, (float)(Screen.width + 20), (float)(Screen.height + 20)), this.fadeTex);
+        GUI.DrawTexture(new Rect(-10f, -10f, Screen.width + 20, Screen.height + 20), this.fadeTex);
         // Restores the tint so later GUI drawing is not faded.
-        GUI.color = color;
+        GUI.color = oldColor;
     }
 
     public Texture2D fadeTex;

@@ -2,15 +2,11 @@ using UnityEngine;
 
 public class UVscroll : MonoBehaviour
 {
-    public UVscroll()
-    {
-    }
-
     private void Start()
     {
         // MeshFilter.mesh gives this object its own mesh instance, so scrolling here leaves other
         // users of the shared mesh untouched.
-        this.meshy = (base.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+        this.meshy = GetComponent<MeshFilter>().mesh;
         this.uvArray = this.meshy.uv;
     }
 
@@ -22,10 +18,8 @@ public class UVscroll : MonoBehaviour
     {
         for (int i = 0; i < this.uvArray.Length; i++)
         {
-            ref UnityEngine.Vector2 ptr = ref this.uvArray[i];
-            ptr.x += this.scrollVec.x;
-            ref UnityEngine.Vector2 ptr2 = ref this.uvArray[i];
-            ptr2.y += this.scrollVec.y;
+            this.uvArray[i].x += this.scrollVec.x;
+            this.uvArray[i].y += this.scrollVec.y;
         }
         // The uv getter returns a copy, so the edited array must be assigned back before the
         // change shows.

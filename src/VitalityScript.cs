@@ -1,12 +1,7 @@
-using System;
 using UnityEngine;
 
 public class VitalityScript : MonoBehaviour
 {
-    public VitalityScript()
-    {
-    }
-
     public void TakeHit(int damage)
     {
         // Ignores hits once health is spent, so the death effects cannot spawn twice before
@@ -21,22 +16,22 @@ public class VitalityScript : MonoBehaviour
             // A cloudCount of zero or less spawns no clouds.
             for (int i = 0; i < this.cloudCount; i++)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(this.cloudPrefab) as GameObject;
-                gameObject.transform.position = base.transform.position + this.cloudOffset;
+                GameObject cloud = Instantiate(this.cloudPrefab) as GameObject;
+                cloud.transform.position = transform.position + this.cloudOffset;
             }
             if (this.deathsoundprefab != null)
             {
-                GameObject gameObject2 = UnityEngine.Object.Instantiate(this.deathsoundprefab) as GameObject;
-                gameObject2.transform.position = base.transform.position;
+                GameObject deathSound = Instantiate(this.deathsoundprefab) as GameObject;
+                deathSound.transform.position = transform.position;
             }
             // The return skips the hurt sound, so a killing hit plays only the death sound prefab.
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
             return;
         }
         // Non-lethal hits play the clip through this object's AudioSource.
         if (this.takeDamage != null)
         {
-            base.audio.PlayOneShot(this.takeDamage);
+            audio.PlayOneShot(this.takeDamage);
         }
     }
 
