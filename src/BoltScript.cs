@@ -54,17 +54,16 @@ public class BoltScript : MonoBehaviour {
 			// position.
 			transform.LookAt (transform.position - (lastPos - transform.position));
 			
-			Ray m_hit=new Ray(lastPos, transform.position - lastPos);
-			RaycastHit m_RaycastHit;
-			m_RaycastHit=new RaycastHit();
+			Ray boltRay=new Ray(lastPos, transform.position - lastPos);
+			RaycastHit boltInfo=new RaycastHit();
 			// Checks layers 12, 8 and 0; only a layer 12 hit deals damage, any hit removes the
 			// bolt.
-			int layeyCheck = (1 << 12) | (1 << 8) | (1 << 0);
+			int layerCheck = (1 << 12) | (1 << 8) | (1 << 0);
 			float dist = Vector3.Distance (lastPos, transform.position);
 			
-			if(Physics.Raycast(m_hit,out m_RaycastHit,dist,layeyCheck)){
-				if(m_RaycastHit.collider.gameObject.layer == 12){
-					m_RaycastHit.collider.gameObject.GetComponent<PlayerControl>().TakeDamage("bolt", 1);				
+			if(Physics.Raycast(boltRay,out boltInfo,dist,layerCheck)){
+				if(boltInfo.collider.gameObject.layer == 12){
+					boltInfo.collider.gameObject.GetComponent<PlayerControl>().TakeDamage("bolt", 1);				
 				}
 				Destroy(gameObject);
 				return;

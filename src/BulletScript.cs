@@ -46,17 +46,16 @@ public class BulletScript : MonoBehaviour {
 		
 		// Ray from the player's chest to the spawn point, so a target between the player and the
 		// muzzle is still hit.
-		Ray m2=new Ray(GameObject.Find ("Player").transform.position + Vector3.up, transform.position - (GameObject.Find ("Player").transform.position + Vector3.up));
-		RaycastHit m3;
-		m3=new RaycastHit();
+		Ray shotRay=new Ray(GameObject.Find ("Player").transform.position + Vector3.up, transform.position - (GameObject.Find ("Player").transform.position + Vector3.up));
+		RaycastHit shotInfo=new RaycastHit();
 		// Layers 8, 9 and 0 stop the shot; a hit deals damage only to a VitalityScript on a non-zero
 		// layer.
-		int layeyCheck = (1 << 8) | (1 << 9) | (1 << 0);
+		int layerCheck = (1 << 8) | (1 << 9) | (1 << 0);
 		float dist = Vector3.Distance(GameObject.Find ("Player").transform.position + Vector3.up, transform.position);
 
-		if(Physics.Raycast(m2,out m3,dist,layeyCheck)){
-			if(m3.collider.gameObject.layer != 0 && m3.collider.gameObject.GetComponent<VitalityScript>() != null){
-				m3.collider.gameObject.GetComponent<VitalityScript>().TakeHit(1);
+		if(Physics.Raycast(shotRay,out shotInfo,dist,layerCheck)){
+			if(shotInfo.collider.gameObject.layer != 0 && shotInfo.collider.gameObject.GetComponent<VitalityScript>() != null){
+				shotInfo.collider.gameObject.GetComponent<VitalityScript>().TakeHit(1);
 			}
 			Destroy(gameObject);
 		}	
@@ -80,15 +79,14 @@ public class BulletScript : MonoBehaviour {
 		transform.position = new Vector3 (transform.position.x, vertPos, transform.position.z);
 		transform.LookAt (transform.position - (lastPos - transform.position));
 		
-		Ray m2=new Ray(lastPos, transform.position - lastPos);
-		RaycastHit m3;
-		m3=new RaycastHit();
-		int layeyCheck = (1 << 8) | (1 << 9) | (1 << 0);
+		Ray shotRay=new Ray(lastPos, transform.position - lastPos);
+		RaycastHit shotInfo=new RaycastHit();
+		int layerCheck = (1 << 8) | (1 << 9) | (1 << 0);
 		float dist = Vector3.Distance(lastPos, transform.position);
 		
-		if(Physics.Raycast(m2,out m3,dist,layeyCheck)){
-			if(m3.collider.gameObject.layer != 0 && m3.collider.gameObject.GetComponent<VitalityScript>() != null){
-				m3.collider.gameObject.GetComponent<VitalityScript>().TakeHit(1);
+		if(Physics.Raycast(shotRay,out shotInfo,dist,layerCheck)){
+			if(shotInfo.collider.gameObject.layer != 0 && shotInfo.collider.gameObject.GetComponent<VitalityScript>() != null){
+				shotInfo.collider.gameObject.GetComponent<VitalityScript>().TakeHit(1);
 			}
 			Destroy(gameObject);
 		}

@@ -94,12 +94,11 @@ public class EnemyAIBasicRun : MonoBehaviour {
 		
 		// Follows the ground by casting down 2 units from 1 unit above, on layers 8 and 0; height
 		// is kept when nothing is hit.
-		Ray m4=new Ray(transform.position + Vector3.up, -Vector3.up);
-		RaycastHit m5;
-		m5=new RaycastHit();
+		Ray groundRay=new Ray(transform.position + Vector3.up, -Vector3.up);
+		RaycastHit groundInfo=new RaycastHit();
 		int layerGround = (1 << 8) | (1 << 0);
-		if(Physics.Raycast(m4,out m5,2,layerGround)){
-			vertPos = m5.point.y;
+		if(Physics.Raycast(groundRay,out groundInfo,2,layerGround)){
+			vertPos = groundInfo.point.y;
 		}
 		
 		transform.position = pathScript.GetPointFromHoriz (horizPos);
