@@ -34,7 +34,7 @@ public class CamScript : MonoBehaviour {
 				float studyDist = Vector3.Distance(playerObject.transform.position, studyCamTarget.transform.position);
 				// Only viewpoints within 10 units of the player contribute.
 				if(studyDist < 10){
-					usedCamTargets.Add((CamTargetScript)camTargets[i]);
+					usedCamTargets.Add(camTargets[i]);
 					usedCamTargetDists.Add(studyDist);
 				}
 			}

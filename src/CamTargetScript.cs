@@ -18,15 +18,15 @@ public class CamTargetScript : MonoBehaviour {
 		
 		// Requires children named Camera and DummyChara; the offset is measured from the child
 		// camera to this target.
-		Transform c2 = transform.Find("Camera");
-		c2.camera.enabled = false;
+		Transform camChild = transform.Find("Camera");
+		camChild.camera.enabled = false;
 		
-		camDirection = c2.transform.forward;
-		camOffset = transform.position - c2.transform.position;
+		camDirection = camChild.transform.forward;
+		camOffset = transform.position - camChild.transform.position;
 		
-		Destroy (c2.gameObject);
+		Destroy (camChild.gameObject);
 		
-		Transform c3 = transform.Find("DummyChara");
-		Destroy (c3.gameObject);
+		Transform charaChild = transform.Find("DummyChara");
+		Destroy (charaChild.gameObject);
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -69,10 +68,10 @@ public class PlayerControl : MonoBehaviour {
 	public void realSetPos(Vector3 worldPos){
 		pathScript = GameObject.Find("PathRoot").GetComponent<PathControl>();
 		
-		Vector3 theOldNum = pathScript.GetHorizFromPoint(transform.position);
+		Vector3 trackPos = pathScript.GetHorizFromPoint(transform.position);
 		
-		horizPos = theOldNum.x;
-		vertPos = theOldNum.y;
+		horizPos = trackPos.x;
+		vertPos = trackPos.y;
 		
 		transform.position = pathScript.GetPointFromHoriz(horizPos);
 		transform.position = new Vector3(transform.position.x,vertPos,transform.position.z);
@@ -250,9 +249,9 @@ public class PlayerControl : MonoBehaviour {
 						// Holding fire shoots on every fourth tick; releasing resets so the next
 						// press shoots at once.
 						fireTimer = 4;
-						GameObject tempCloud = (GameObject)Instantiate(bulletThing);
-						tempCloud.transform.position = GunNozzle.transform.position;
-						tempCloud.transform.rotation = GunNozzle.transform.rotation;
+						GameObject bullet = (GameObject)Instantiate(bulletThing);
+						bullet.transform.position = GunNozzle.transform.position;
+						bullet.transform.rotation = GunNozzle.transform.rotation;
 					}
 					fireTimer -= 1;
 				}else{
@@ -574,7 +573,7 @@ public class PlayerControl : MonoBehaviour {
 			// this object and its AudioSource are destroyed.
 			for(int tempbuild = 0; tempbuild < 20;tempbuild++){
 				GameObject tempCloud = (GameObject)Instantiate(cloudPrefab);
-				tempCloud.transform.position = transform.position + UnityEngine.Random.Range(0,2f)*Vector3.up;
+				tempCloud.transform.position = transform.position + Random.Range(0,2f)*Vector3.up;
 			}
 			GameObject deathSound = (GameObject)Instantiate(deathSoundPrefab);
 			deathSound.transform.position = transform.position;
