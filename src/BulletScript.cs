@@ -32,10 +32,10 @@ public class BulletScript : MonoBehaviour {
 		xMove = (otherPos.x - thisPos.x) * 10;
 		yMove = (otherPos.y - thisPos.y) * 10;
 		
-		Vector3 normy = new Vector3 (xMove, yMove, 0);
-		normy.Normalize();
-		xMove = normy.x;
-		yMove = normy.y;
+		Vector3 moveDir = new Vector3 (xMove, yMove, 0);
+		moveDir.Normalize();
+		xMove = moveDir.x;
+		yMove = moveDir.y;
 		
 		horizPos = thisPos.x;
 		vertPos = thisPos.y;

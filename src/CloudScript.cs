@@ -6,7 +6,7 @@ using UnityEngine;
 public class CloudScript : MonoBehaviour {
 
 	GameObject mainCam;
-	GameObject childy;
+	GameObject cloudPlane;
 
 	Vector3 moveDir = new Vector3(0, 0, 0);
 	
@@ -26,10 +26,10 @@ public class CloudScript : MonoBehaviour {
 		// Lifetime is 40 to 44 frames, since the integer upper bound is exclusive.
 		life += Random.Range (0, 5);
 		
-		childy = transform.Find ("CloudPlane").gameObject;
+		cloudPlane = transform.Find ("CloudPlane").gameObject;
 		
-		float scaly = Random.Range(1.5f, 0.8f);
-		transform.localScale = new Vector3(scaly, scaly, scaly);
+		float scale = Random.Range(1.5f, 0.8f);
+		transform.localScale = new Vector3(scale, scale, scale);
 
 	}
 	
@@ -37,7 +37,7 @@ public class CloudScript : MonoBehaviour {
 	void Update () {
 		// Fades by 0.02 per frame through the material's _Transy property.
 		fadeness -= 0.02f;
-		childy.renderer.material.SetFloat("_Transy", fadeness);
+		cloudPlane.renderer.material.SetFloat("_Transy", fadeness);
 		transform.position += moveDir;
 		transform.LookAt (mainCam.transform.position);
 		

@@ -50,17 +50,17 @@ public class PathControl : MonoBehaviour {
 	void Awake() {
 		ArrayList pointers = new ArrayList();
 		
-		int indexy = 1;
+		int pointCount = 1;
 		foreach(Transform child in transform){
 			// Flattens the child points to y = 0, so the track is purely horizontal.
 			child.transform.position = new Vector3(child.transform.position.x, 0, child.transform.position.z);
-			indexy++;
+			pointCount++;
 			pointers.Add(child);
 			child.renderer.enabled = false;
 		}
 		
 		// One slot for the root plus one for each child.
-		thePath = new pathPoint[indexy];
+		thePath = new pathPoint[pointCount];
 		thePath[0].position = transform.position;
 		thePath[0].startLength = 0;
 		for(int i = 0; i < thePath.Length - 1; i++){
@@ -163,13 +163,13 @@ public class PathControl : MonoBehaviour {
 		// segment start then gives the position along it.
 		Vector3 otherPoint = (worldPosIn - cross*foundDist);
 
-		float distThing = Vector3.Distance(thePath[foundBound].position, new Vector3(otherPoint.x, 0, otherPoint.z));
+		float distAlong = Vector3.Distance(thePath[foundBound].position, new Vector3(otherPoint.x, 0, otherPoint.z));
 
 		
 		Vector3 finalVec = new Vector3(0,0,0);
 		finalVec.y = otherPoint.y;
 		
-		finalVec.x = thePath[foundBound].startLength + distThing;
+		finalVec.x = thePath[foundBound].startLength + distAlong;
 		finalVec.z = foundBound;
 		
 		return finalVec;
@@ -202,13 +202,13 @@ public class PathControl : MonoBehaviour {
 		Vector3 cross = Vector3.Cross(thePath[foundBound].direction, Vector3.up);
 		Vector3 otherPoint = (worldPosIn - cross*foundDist);
 
-		float distThing = Vector3.Distance(thePath[foundBound].position, new Vector3(otherPoint.x, 0, otherPoint.z));
+		float distAlong = Vector3.Distance(thePath[foundBound].position, new Vector3(otherPoint.x, 0, otherPoint.z));
 
 		
 		Vector3 finalVec = new Vector3(0,0,0);
 		finalVec.y = otherPoint.y;
 		
-		finalVec.x = thePath[foundBound].startLength + distThing;
+		finalVec.x = thePath[foundBound].startLength + distAlong;
 		finalVec.z = foundBound;
 		
 		return finalVec;

@@ -6,8 +6,8 @@ public class UVscroll : MonoBehaviour
     {
         // MeshFilter.mesh gives this object its own mesh instance, so scrolling here leaves other
         // users of the shared mesh untouched.
-        this.meshy = GetComponent<MeshFilter>().mesh;
-        this.uvArray = this.meshy.uv;
+        this.mesh = GetComponent<MeshFilter>().mesh;
+        this.uvArray = this.mesh.uv;
     }
 
     /// <summary>
@@ -23,12 +23,12 @@ public class UVscroll : MonoBehaviour
         }
         // The uv getter returns a copy, so the edited array must be assigned back before the
         // change shows.
-        this.meshy.uv = this.uvArray;
+        this.mesh.uv = this.uvArray;
     }
 
     private Vector2[] uvArray;
 
-    private Mesh meshy;
+    private Mesh mesh;
 
     public Vector3 scrollVec = default(Vector3);
 }
