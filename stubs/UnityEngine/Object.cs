@@ -131,10 +131,6 @@ namespace UnityEngine {
 			return gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
-		}
-
 		internal virtual Component Copy() {
 			return (Component)MemberwiseClone();
 		}
