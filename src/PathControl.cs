@@ -91,8 +91,6 @@ public class PathControl : MonoBehaviour {
 	}
 	
 	public Vector3 GetPointFromHoriz(float horizPos){
-		Vector3 tmpPos = new Vector3(0,0,0);
-		
 		// Positions past the ends are clamped, so an out-of-range value gives an end point.
 		if(horizPos < 0){
 			horizPos = 0;
@@ -103,9 +101,7 @@ public class PathControl : MonoBehaviour {
 		for(int i = 0; i < thePath.Length - 1; i++){
 			if(horizPos >= thePath[i].startLength && horizPos <= thePath[i+1].startLength){
 				// *sigh* vector loading time >_>
-				tmpPos = thePath[i].position + (thePath[i].direction * (horizPos - thePath[i].startLength));
-				
-				return tmpPos;
+				return thePath[i].position + (thePath[i].direction * (horizPos - thePath[i].startLength));
 			}
 		}
 		return new Vector3(0,0,0);
